@@ -67,7 +67,7 @@ public class Host {
 	public string Started() {
 		return string.Format("Driving {0}, Simulation {1}, Steering {2}, engine {3}, centre of mass {4}",
 			On(car.gb_Driving.active), On(car.gb_Simulation.active), On(car.gb_Steering.active),
-			car.engine_sound.isPlaying ? "playing" : "silent", car.rigidbody.centerOfMass);
+			car.engine_sound.isPlaying ? "playing" : "stopped", car.rigidbody.centerOfMass);
 	}
 
 	static string On(bool b) {

@@ -267,9 +267,8 @@ public class PlayerCar_Script : MonoBehaviour {
 		//...< mobile steering >..........................//
 		if (IsMobile())
 		if (is_sensor) {			
-			// Tilt steering scales with frame time. For example, x=0.5 at dt=0.02 gives dir.x 0.2
-			// and 8 degrees.
-			dir.x = Input.acceleration.x * AccelerateVal * Time.deltaTime/2;			
+			// Tilt steering: x=0.5 gives dir.x 0.2 and 8 degrees, at any frame rate.
+			dir.x = Input.acceleration.x * AccelerateVal * 0.01f;			
 			FrontLeftWheel.steerAngle = AccelerateVal * dir.x;
 			FrontRightWheel.steerAngle = AccelerateVal * dir.x;
 		} else {

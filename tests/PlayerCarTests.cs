@@ -162,6 +162,7 @@ public class PlayerCarTests {
 	public void SteeringFollowsTheAxisOnDesktopTheTiltOrTheWheelOnAndroid() {
 		Assert.Equal(new[] { 10f, 10f }, Steering("sensor"));
 		Assert.Equal(new[] { 8f, 8f }, Steering("android", "sensor"));
+		Assert.Equal(8f, Play(new Host("android", "sensor"), "dt=0.04 tilt=0.5").car.FrontLeftWheel.steerAngle, 4);
 		Assert.Equal(new[] { -15f, -15f }, Steering("android"));
 	}
 

@@ -101,11 +101,9 @@ public class PlayerCar_Script : MonoBehaviour {
 			return;
 		
 		//...< car inclination checker >................//
-		RaycastHit hiter = new RaycastHit();
-		float distance2ground = 0.0f;
-		if (Physics.Raycast(transform.position, -Vector3.up, out hiter))
+		RaycastHit hit;
+		if (Physics.Raycast(transform.position, -Vector3.up, out hit))
 		{
-			distance2ground = hiter.distance;			
 			Debug.DrawRay(transform.position, -Vector3.up, Color.red);
 		}
 		

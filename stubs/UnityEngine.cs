@@ -100,17 +100,13 @@ namespace UnityEngine {
 	}
 
 	public struct RaycastHit {
-		public float distance;
 	}
 
 	public static class Physics {
 		// The ground is the flat plane y = 0.
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) {
 			hitInfo = new RaycastHit();
-			if (origin.y < 0 || direction.y >= 0)
-				return false;
-			hitInfo.distance = origin.y / -direction.y * direction.magnitude;
-			return true;
+			return origin.y >= 0 && direction.y < 0;
 		}
 	}
 

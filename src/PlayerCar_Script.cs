@@ -40,7 +40,7 @@ public class PlayerCar_Script : MonoBehaviour {
 	int no_score;
 	public GUIText textgv_score;
 	public GUIText textgv_bscore;
-	int no_temp;
+	int no_air_frames;
 	public GameObject gamerover_window;		
 	int best_score;
 	public AudioSource engine_sound;	
@@ -193,12 +193,12 @@ public class PlayerCar_Script : MonoBehaviour {
 		
 		//...< score calculation >...............//
 		if (FrontLeftWheel.isGrounded)
-			no_temp = 0;
+			no_air_frames = 0;
 			else {
 				// Counts airborne frames. A jump scores nothing for its first 24 frames, then 1
 				// per frame, then 2 from frame 50 on. A 50-frame jump earns 27.
-				no_temp++;
-				no_score = no_score + (int)(no_temp * 0.04f);
+				no_air_frames++;
+				no_score = no_score + (int)(no_air_frames * 0.04f);
 			}
         
 		//...< display the player score >...................// 

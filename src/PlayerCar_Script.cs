@@ -313,9 +313,9 @@ public class PlayerCar_Script : MonoBehaviour {
 	public bool IsMobile() {
 		// Only Android counts as mobile; every other platform steers with the keyboard axis.
 		if (Application.platform == RuntimePlatform.Android)
-			return      true;
+			return true;
 		else
-			return        false;
+			return false;
 	}
     
 }
